@@ -734,6 +734,36 @@ namespace SiteAnalyzerAdapter
         }
 
         /// <summary>
+        /// Takes the first whole frame, STX to ETX, off the front of buf; null while there is none.
+        /// </summary>
+        public static List<byte> TakeFrame(List<byte> buf)
+        {
+            List<byte> packet = null;
+
+            // Throw away bytes before the next frame start.
+            while (buf.Count > 0 && buf[0] != Consts.STX)
+            {
+                buf.RemoveAt(0);
+            }
+
+            int etx = 1;
+            for (; etx < buf.Count; etx++)
+            {
+                if (buf[etx] == Consts.ETX)
+                    break;
+            }
+
+            // Without a closing ETX the partial frame stays buffered until more bytes
+            // arrive.
+            if (etx < buf.Count)
+            {
+                packet = new List<byte>(buf.GetRange(0, etx + 1));
+                buf.RemoveRange(0, etx + 1);
+            }
+            return packet;
+        }
+
+        /// <summary>
         /// Works in place: drops every STX and ETX, and for each CHX removes it and inverts the
         /// next byte. A CHX as the last byte is left as it is.
         /// </summary>

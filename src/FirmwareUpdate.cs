@@ -52,6 +52,7 @@ namespace SiteAnalyzerAdapter
         {
             runnerThread = new Thread(new ThreadStart(RunThread));
             runnerThread.Start();
+            InitFwUpgrade();
         }
 
         /// <summary>
@@ -94,26 +95,7 @@ namespace SiteAnalyzerAdapter
 
                 lock (buf)
                 {
-                    // Throw away bytes before the next frame start.
-                    while (buf.Count > 0 && buf[0] != Consts.STX)
-                    {
-                        buf.RemoveAt(0);
-                    }
-
-                    int etx = 1;
-                    for (; etx < buf.Count; etx++)
-                    {
-                        if (buf[etx] == Consts.ETX)
-                            break;
-                    }
-
-                    // Without a closing ETX the partial frame stays buffered until more bytes
-                    // arrive.
-                    if (etx < buf.Count)
-                    {
-                        packet = new List<byte>(buf.GetRange(0, etx + 1));
-                        buf.RemoveRange(0, etx + 1);
-                    }
+                    packet = Commands.TakeFrame(buf);
                 }
 
                 if (packet != null)
@@ -130,6 +112,10 @@ namespace SiteAnalyzerAdapter
 
         private void InitFwUpgrade()
         {
+            List<byte> toSend = new List<byte>();
+            new Commands.StatusCmd_req().Serialize(toSend);
+            Commands.EscapePacket(toSend);
+            this.Device.Write(toSend.ToArray());
         }
 
         private void ProcessPacket(List<byte> packet)
