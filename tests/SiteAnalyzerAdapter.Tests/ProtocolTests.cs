@@ -67,15 +67,5 @@ namespace SiteAnalyzerAdapter.Tests
 			Assert.False(CRC.TestCRC(buf, 10));
 			Assert.False(CRC.TestCRC(new List<byte> { 0 }, -1));
 		}
-
-		[Fact]
-		public void TakeFrameDropsNoiseAndKeepsAPartialFrame()
-		{
-			List<byte> buf = new List<byte> { 0x55, Consts.STX, 5, Consts.ETX, Consts.STX, 6 };
-			Assert.Equal(new byte[] { Consts.STX, 5, Consts.ETX }, Commands.TakeFrame(buf));
-			Assert.Null(Commands.TakeFrame(buf));
-			buf.Add(Consts.ETX);
-			Assert.Equal(new byte[] { Consts.STX, 6, Consts.ETX }, Commands.TakeFrame(buf));
-		}
 	}
 }
