@@ -677,7 +677,11 @@ namespace SiteAnalyzerAdapter
 
 			    case (byte)CMDID.ED_PACKET_RSP :
 				    {
-					    // This case has no length check before reading fields.
+                        // 20 is the id plus the fixed fields, as for a radio packet but without the
+                        // PDU length.
+                        if (buffer.Count < 20)
+                            return null;
+
 					    EDPacket_rsp temprsp = new EDPacket_rsp();
 					    temprsp.m_ucFlags	= buffer[buffPos++];
 
@@ -696,21 +700,25 @@ namespace SiteAnalyzerAdapter
 				    }
 				    break;
 
-			    // These responses are returned without reading the status or checking the CRC.
+			    // These responses carry only their status.
 			    case (byte)CMDID.RESET_PROCESSOR_RSP:
-				    rsp = new ResetProcessorCmd_rsp();
+				    rsp = ParseStatus(new ResetProcessorCmd_rsp(), buffer);
 				    break;
 
                 case (byte)CMDID.CONF_RADIO_RSP:
-				    rsp = new ConfRadio_rsp();
+				    rsp = ParseStatus(new ConfRadio_rsp(), buffer);
 				    break;
 
 			    case (byte)CMDID.START_LIVE_CAPTURE_RSP:
-				    rsp = new StartLiveCapture_rsp();
+				    rsp = ParseStatus(new StartLiveCapture_rsp(), buffer);
 				    break;
 
                 case (byte)CMDID.DEBUGINFO_RSP:
                     {
+                        // Needs id, flags, sixteen radio states and status.
+                        if (buffer.Count < 19)
+                            return null;
+
                         int i;
                         DebugInfo_rsp temprsp = new DebugInfo_rsp();
                         temprsp.m_ucFlags = buffer[buffPos++];
@@ -731,6 +739,18 @@ namespace SiteAnalyzerAdapter
 		    }
 
 		    return rsp;
+        }
+
+        /// <summary>
+        /// Reads the status byte after the id; null when the frame is too short or its CRC fails.
+        /// </summary>
+        private static BasicCmd_rsp ParseStatus(BasicCmd_rsp rsp, List<byte> buffer)
+        {
+            if (buffer.Count < 2)
+                return null;
+
+            rsp.m_ucStatus = buffer[1];
+            return CRC.TestCRC(buffer, 2) ? rsp : null;
         }
 
         /// <summary>

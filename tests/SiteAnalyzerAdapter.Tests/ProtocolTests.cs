@@ -42,6 +42,9 @@ namespace SiteAnalyzerAdapter.Tests
 			radio.AddRange(new byte[19]);
 			radio.Add(10);
 			Assert.Null(Commands.ParseResp(radio));
+			// ED and debug-info responses cut short of their fixed fields.
+			Assert.Null(Commands.ParseResp(new List<byte> { (byte)Commands.CMDID.ED_PACKET_RSP, 0, 1, 2 }));
+			Assert.Null(Commands.ParseResp(new List<byte> { (byte)Commands.CMDID.DEBUGINFO_RSP, 0, 1, 2 }));
 		}
 
 		[Fact]
