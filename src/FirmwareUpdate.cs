@@ -44,7 +44,7 @@ namespace SiteAnalyzerAdapter
 			this.fileSize = fileSize;
 			this.File = file;
             this.Device = device;
-			// The handler stays attached to the device after this object is finished.
+			// Stop takes the handler back from the device.
 			this.Device.OnBytesReceived += new FTDIDevice.PacketReceivedHandler(Device_OnBytesReceived);
         }
 
@@ -61,6 +61,7 @@ namespace SiteAnalyzerAdapter
         public void Stop()
         {
             stopRequested = true;
+            this.Device.OnBytesReceived -= this.Device_OnBytesReceived;
             ev.Set();
 
             if (runnerThread != null)
