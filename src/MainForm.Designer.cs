@@ -42,16 +42,16 @@ namespace SiteAnalyzerAdapter
         this.gbWHart = new System.Windows.Forms.GroupBox();
         this.btnSetJoinKeys = new System.Windows.Forms.Button();
         this.cbJoinKeyList = new System.Windows.Forms.RadioButton();
-        this.textBox1 = new System.Windows.Forms.TextBox();
+        this.txtJoinKey = new System.Windows.Forms.TextBox();
         this.cbUniqueJoinKey = new System.Windows.Forms.RadioButton();
-        this.groupBox1 = new System.Windows.Forms.GroupBox();
+        this.gbOptions = new System.Windows.Forms.GroupBox();
         this.lblPacketRate = new System.Windows.Forms.Label();
         this.lblOutFile = new System.Windows.Forms.Label();
         this.btnOutFile = new System.Windows.Forms.Button();
         this.txtOutFile = new System.Windows.Forms.TextBox();
         this.lblEDFreq = new System.Windows.Forms.Label();
         this.cmbEDFreq = new System.Windows.Forms.ComboBox();
-        this.textBox2 = new System.Windows.Forms.TextBox();
+        this.txtPacketRate = new System.Windows.Forms.TextBox();
         this.pnlDevice = new System.Windows.Forms.Panel();
         this.lblApplication = new System.Windows.Forms.Label();
         this.cbApplication = new System.Windows.Forms.ComboBox();
@@ -64,7 +64,7 @@ namespace SiteAnalyzerAdapter
         this.pnlMain.SuspendLayout();
         this.gbDevices.SuspendLayout();
         this.gbWHart.SuspendLayout();
-        this.groupBox1.SuspendLayout();
+        this.gbOptions.SuspendLayout();
         this.pnlDevice.SuspendLayout();
         this.SuspendLayout();
         // 
@@ -135,7 +135,7 @@ namespace SiteAnalyzerAdapter
         // gbDevices
         // 
         this.gbDevices.Controls.Add(this.gbWHart);
-        this.gbDevices.Controls.Add(this.groupBox1);
+        this.gbDevices.Controls.Add(this.gbOptions);
         this.gbDevices.Controls.Add(this.pnlDevice);
         this.gbDevices.Dock = System.Windows.Forms.DockStyle.Fill;
         this.gbDevices.Location = new System.Drawing.Point(0, 0);
@@ -149,7 +149,7 @@ namespace SiteAnalyzerAdapter
         // 
         this.gbWHart.Controls.Add(this.btnSetJoinKeys);
         this.gbWHart.Controls.Add(this.cbJoinKeyList);
-        this.gbWHart.Controls.Add(this.textBox1);
+        this.gbWHart.Controls.Add(this.txtJoinKey);
         this.gbWHart.Controls.Add(this.cbUniqueJoinKey);
         this.gbWHart.Dock = System.Windows.Forms.DockStyle.Bottom;
         this.gbWHart.Location = new System.Drawing.Point(3, 195);
@@ -182,14 +182,14 @@ namespace SiteAnalyzerAdapter
         this.cbJoinKeyList.UseVisualStyleBackColor = true;
         this.cbJoinKeyList.CheckedChanged += new System.EventHandler(this.cbJoinKeyList_CheckedChanged);
         // 
-        // textBox1
+        // txtJoinKey
         // 
-        this.textBox1.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-        this.textBox1.Location = new System.Drawing.Point(118, 20);
-        this.textBox1.Name = "textBox1";
-        this.textBox1.Size = new System.Drawing.Size(253, 20);
-        this.textBox1.TabIndex = 1;
-        this.textBox1.Text = "00001234000000000000000000000000";
+        this.txtJoinKey.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+        this.txtJoinKey.Location = new System.Drawing.Point(118, 20);
+        this.txtJoinKey.Name = "txtJoinKey";
+        this.txtJoinKey.Size = new System.Drawing.Size(253, 20);
+        this.txtJoinKey.TabIndex = 1;
+        this.txtJoinKey.Text = "00001234000000000000000000000000";
         // 
         // cbUniqueJoinKey
         // 
@@ -204,22 +204,22 @@ namespace SiteAnalyzerAdapter
         this.cbUniqueJoinKey.UseVisualStyleBackColor = true;
         this.cbUniqueJoinKey.CheckedChanged += new System.EventHandler(this.cbUniqueJoinKey_CheckedChanged);
         // 
-        // groupBox1
+        // gbOptions
         // 
-        this.groupBox1.Controls.Add(this.lblPacketRate);
-        this.groupBox1.Controls.Add(this.lblOutFile);
-        this.groupBox1.Controls.Add(this.btnOutFile);
-        this.groupBox1.Controls.Add(this.txtOutFile);
-        this.groupBox1.Controls.Add(this.lblEDFreq);
-        this.groupBox1.Controls.Add(this.cmbEDFreq);
-        this.groupBox1.Controls.Add(this.textBox2);
-        this.groupBox1.Dock = System.Windows.Forms.DockStyle.Top;
-        this.groupBox1.Location = new System.Drawing.Point(3, 80);
-        this.groupBox1.Name = "groupBox1";
-        this.groupBox1.Size = new System.Drawing.Size(381, 109);
-        this.groupBox1.TabIndex = 5;
-        this.groupBox1.TabStop = false;
-        this.groupBox1.Text = "Options";
+        this.gbOptions.Controls.Add(this.lblPacketRate);
+        this.gbOptions.Controls.Add(this.lblOutFile);
+        this.gbOptions.Controls.Add(this.btnOutFile);
+        this.gbOptions.Controls.Add(this.txtOutFile);
+        this.gbOptions.Controls.Add(this.lblEDFreq);
+        this.gbOptions.Controls.Add(this.cmbEDFreq);
+        this.gbOptions.Controls.Add(this.txtPacketRate);
+        this.gbOptions.Dock = System.Windows.Forms.DockStyle.Top;
+        this.gbOptions.Location = new System.Drawing.Point(3, 80);
+        this.gbOptions.Name = "gbOptions";
+        this.gbOptions.Size = new System.Drawing.Size(381, 109);
+        this.gbOptions.TabIndex = 5;
+        this.gbOptions.TabStop = false;
+        this.gbOptions.Text = "Options";
         // 
         // lblPacketRate
         // 
@@ -285,13 +285,13 @@ namespace SiteAnalyzerAdapter
         this.cmbEDFreq.Size = new System.Drawing.Size(180, 21);
         this.cmbEDFreq.TabIndex = 8;
         // 
-        // textBox2
+        // txtPacketRate
         // 
-        this.textBox2.Location = new System.Drawing.Point(177, 70);
-        this.textBox2.Name = "textBox2";
-        this.textBox2.ReadOnly = true;
-        this.textBox2.Size = new System.Drawing.Size(180, 20);
-        this.textBox2.TabIndex = 7;
+        this.txtPacketRate.Location = new System.Drawing.Point(177, 70);
+        this.txtPacketRate.Name = "txtPacketRate";
+        this.txtPacketRate.ReadOnly = true;
+        this.txtPacketRate.Size = new System.Drawing.Size(180, 20);
+        this.txtPacketRate.TabIndex = 7;
         // 
         // pnlDevice
         // 
@@ -395,8 +395,8 @@ namespace SiteAnalyzerAdapter
         this.gbDevices.ResumeLayout(false);
         this.gbWHart.ResumeLayout(false);
         this.gbWHart.PerformLayout();
-        this.groupBox1.ResumeLayout(false);
-        this.groupBox1.PerformLayout();
+        this.gbOptions.ResumeLayout(false);
+        this.gbOptions.PerformLayout();
         this.pnlDevice.ResumeLayout(false);
         this.pnlDevice.PerformLayout();
         this.ResumeLayout(false);
@@ -419,14 +419,14 @@ namespace SiteAnalyzerAdapter
     private System.Windows.Forms.Button btnRefresh;
     private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
     private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;    
-    private System.Windows.Forms.GroupBox groupBox1;
+    private System.Windows.Forms.GroupBox gbOptions;
     private System.Windows.Forms.Panel pnlDevice;
     private System.Windows.Forms.Timer timer1;
-    private System.Windows.Forms.TextBox textBox2;
+    private System.Windows.Forms.TextBox txtPacketRate;
     private System.Windows.Forms.GroupBox gbWHart;
     private System.Windows.Forms.Button btnSetJoinKeys;
     private System.Windows.Forms.RadioButton cbJoinKeyList;
-    private System.Windows.Forms.TextBox textBox1;
+    private System.Windows.Forms.TextBox txtJoinKey;
     private System.Windows.Forms.RadioButton cbUniqueJoinKey;
     private System.Windows.Forms.Label lblApplication;
     private System.Windows.Forms.ComboBox cbApplication;

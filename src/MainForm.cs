@@ -399,11 +399,11 @@ namespace SiteAnalyzerAdapter
     {
       if (this.cbUniqueJoinKey.Checked)
       {
-        this.textBox1.Enabled = true;
+        this.txtJoinKey.Enabled = true;
       }
       else
       {
-        this.textBox1.Enabled = false;
+        this.txtJoinKey.Enabled = false;
       }
     }
 
@@ -430,7 +430,7 @@ namespace SiteAnalyzerAdapter
         // previous tick. The result is scaled to one second by the timer interval. With the 1000
         // ms interval, 250 packets give "250 pkt/s"; with a 500 ms interval the same count would
         // give 500.
-        this.textBox2.Text = (packetCount * 1000 / this.timer1.Interval).ToString() + " pkt/s";
+        this.txtPacketRate.Text = (packetCount * 1000 / this.timer1.Interval).ToString() + " pkt/s";
     }
 
     private void cbApplication_SelectedIndexChanged(object sender, EventArgs e)
