@@ -17,7 +17,7 @@ namespace SiteAnalyzerAdapter
     private List<FTDIDevice.DeviceNode> devices;
     private PacketProcessor processor;
     private WiresharkPipe pipe;
-    private DataTable dataset = new DataTable();
+    private DataTable joinKeys = new DataTable();
     private bool started;
 
     public MainForm()
@@ -28,8 +28,8 @@ namespace SiteAnalyzerAdapter
       this.ft = new FTDIDevice();
       // JoinKeyForm edits this table through its Data property, so the column names are shared
       // with that form.
-      this.dataset.Columns.Add("Address");
-      this.dataset.Columns.Add("Join Key");
+      this.joinKeys.Columns.Add("Address");
+      this.joinKeys.Columns.Add("Join Key");
     }
   
     private void MainForm_Load(object sender, EventArgs e)
@@ -410,9 +410,9 @@ namespace SiteAnalyzerAdapter
     private void btnSetJoinKeys_Click(object sender, EventArgs e)
     {
       JoinKeyForm form = new JoinKeyForm();
-      if (this.dataset != null)
+      if (this.joinKeys != null)
       {
-        form.Data = this.dataset;
+        form.Data = this.joinKeys;
       }
       
       form.ShowDialog();
