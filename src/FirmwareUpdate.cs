@@ -169,11 +169,11 @@ namespace SiteAnalyzerAdapter
                         remaining -= nextDataReq.m_ucPduLen;
 						nextDataReq.Serialize(toSend);
 					}else{
-						Commands.FwUpgradeDoneCmd_req goodBye = new Commands.FwUpgradeDoneCmd_req();
-						goodBye.m_ulBytesTransferred = this.fileSize;
-                        goodBye.m_unFwVersion = 1;
-                        goodBye.m_unFwCrc = 0x1234;
-						goodBye.Serialize(toSend);
+						Commands.FwUpgradeDoneCmd_req doneReq = new Commands.FwUpgradeDoneCmd_req();
+						doneReq.m_ulBytesTransferred = this.fileSize;
+                        doneReq.m_unFwVersion = 1;
+                        doneReq.m_unFwCrc = 0x1234;
+						doneReq.Serialize(toSend);
 					}
 					break;
 						
