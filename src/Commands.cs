@@ -524,9 +524,9 @@ namespace SiteAnalyzerAdapter
 					temprsp.m_ucStatus = buffer[buffPos++];
                     // Version arrives low byte first: bytes 0x02, 0x01 after the status give
                     // 0x0102.
-                    temprsp.m_unVersion = (ushort)buffer[buffPos + 1];
+                    temprsp.m_unVersion = buffer[buffPos + 1];
                     temprsp.m_unVersion <<= 8;
-                    temprsp.m_unVersion += (ushort)buffer[buffPos++];
+                    temprsp.m_unVersion += buffer[buffPos++];
 					// Moves past the high version byte so the CRC check starts after the payload.
 					buffPos++;
 
